@@ -38,7 +38,7 @@ namespace ZenriVel.PixelEditor.Effects
                 long ticksInEffect = ExpectedTicks;
 				// Clamped to 0..1. It is 0 when the effect has no length or the tick is negative.
 				// Example: start 100, end 200, tick 150 gives 0.5, and tick 250 gives 1.0.
-				m_TimeRatio = ticksInEffect > 0 && m_AbsoluteTick >= 0 ? Math.Min(1.0, (double)EffectTick / ticksInEffect) : 0.0;	// when tick is -1 the time ratio isn't valid 
+				m_TimeRatio = ticksInEffect > 0 && m_AbsoluteTick >= 0 ? Math.Max(0.0, Math.Min(1.0, (double)EffectTick / ticksInEffect)) : 0.0;	// when tick is -1 the time ratio isn't valid 
             }
         }
         public void StartEffect(long startTick, long endTick)
