@@ -9,7 +9,7 @@ namespace ZenriVel.PixelEditor.Effects
 	public class EffectTests
 	{
 		// An effect joined to a buffer the way the editor does it, over ticks 0..10.
-		internal static JalneVia Start(string name, string parms, EffectBufferClass buffer)
+		static JalneVia Start(string name, string parms, EffectBufferClass buffer)
 		{
 			JalneVia effect = (JalneVia)Activator.CreateInstance(typeof(JalneVia).Assembly.GetType("ZenriVel.PixelEditor.Effects.Effect" + name));
 			effect.buffer = buffer;
