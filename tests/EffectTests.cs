@@ -38,7 +38,7 @@ namespace ZenriVel.PixelEditor.Effects
 			}
 		}
 
-		// One letter a pixel along column 0 (rows y = 0 up) or row 0 (columns): R, G, B, W, K for
+		// One letter a pixel along column 0 (rows y = 0 up) or row 0 (columns): R, G, W, K for
 		// black, '.' for any other colour.
 		static string Line(EffectBufferClass b, bool columns)
 		{
@@ -46,7 +46,7 @@ namespace ZenriVel.PixelEditor.Effects
 			for (int i = 0; i < (columns ? b.width : b.height); i++)
 			{
 				int rgb = (columns ? b.GetColor(i, 0) : b.GetColor(0, i)).ToArgb() & 0xffffff;
-				s += rgb == 0xff0000 ? 'R' : rgb == 0x00ff00 ? 'G' : rgb == 0x0000ff ? 'B' : rgb == 0xffffff ? 'W' : rgb == 0 ? 'K' : '.';
+				s += rgb == 0xff0000 ? 'R' : rgb == 0x00ff00 ? 'G' : rgb == 0xffffff ? 'W' : rgb == 0 ? 'K' : '.';
 			}
 			return s;
 		}
