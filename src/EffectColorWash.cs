@@ -116,11 +116,11 @@ namespace ZenriVel.PixelEditor.Effects
 							break;
                         case ColorWashHorizontal.center_on:
 							// 1 at the centre and 0 at both edges. Example: cols 5 gives x 0 → 0,
-							// x 1 → 0.5, x 2 → 1.
-							newhsv.value = newhsv.value * (1.0 - (Math.Abs(half_cols - x) / half_cols));
+							// x 1 → 0.5, x 2 → 1. A single column is all centre.
+							newhsv.value = newhsv.value * (1.0 - (half_cols > 0 ? Math.Abs(half_cols - x) / half_cols : 0.0));
 							break;
                         case ColorWashHorizontal.center_off:
-							newhsv.value = newhsv.value * (Math.Abs(half_cols - x) / half_cols);
+							newhsv.value = newhsv.value * (half_cols > 0 ? Math.Abs(half_cols - x) / half_cols : 0.0);
 							break;
                         case ColorWashHorizontal.right_to_left:
 							newhsv.value = newhsv.value * ((double)x / (double)cols);
@@ -137,10 +137,10 @@ namespace ZenriVel.PixelEditor.Effects
 							newhsv.value = newhsv.value * ((double)y / (double)rows);
 							break;
                         case ColorWashVertical.center_on:
-							newhsv.value = newhsv.value * (1.0 - (Math.Abs(half_rows - y) / half_rows));
+							newhsv.value = newhsv.value * (1.0 - (half_rows > 0 ? Math.Abs(half_rows - y) / half_rows : 0.0));
 							break;
                         case ColorWashVertical.center_off:
-							newhsv.value = newhsv.value * (Math.Abs(half_rows - y) / half_rows);
+							newhsv.value = newhsv.value * (half_rows > 0 ? Math.Abs(half_rows - y) / half_rows : 0.0);
 							break;
                         case ColorWashVertical.bottom_to_top:
 							newhsv.value = newhsv.value * (1.0 - ((double)y / (double)rows));

@@ -101,6 +101,9 @@ namespace ZenriVel.PixelEditor.Effects
 			Assert.True(buffer.IsBlack(2, 0));
 			Render(Start("ColorWash", "left_to_right;full", buffer), 0);
 			Assert.Equal("G...", Line(buffer, true).Substring(0, 4));
+			buffer = Buffer(1, 1, Color.Lime);
+			Render(Start("ColorWash", "center_on;center_on", buffer), 0);
+			Assert.Equal(Color.Lime.ToArgb(), buffer.GetColor(0, 0).ToArgb());
 		}
 
 		[Theory]
