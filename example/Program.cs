@@ -21,7 +21,7 @@ namespace ZenriVel.PixelEditor.Effects
 			int frames = int.Parse(args[5]);
 			EffectBufferClass buffer = new EffectBufferClass(width, height);
 			buffer.String2Palette(args[2]);
-			JalneVia effect = (JalneVia)Activator.CreateInstance(typeof(JalneVia).Assembly.GetType("ZenriVel.PixelEditor.Effects.Effect" + args[0], true));
+			EffectBaseClass effect = (EffectBaseClass)Activator.CreateInstance(typeof(EffectBaseClass).Assembly.GetType("ZenriVel.PixelEditor.Effects.Effect" + args[0], true));
 			effect.buffer = buffer;
 			effect.String2Parms(args[1]);
 			effect.ResetState(true);

@@ -16,7 +16,7 @@ namespace ZenriVel.PixelEditor.Effects
     /// Bars effect. It fills whole rows or columns with palette colours that repeat in blocks and
     /// scroll or expand over time.
     /// </summary>
-    class EffectBars : JalneVia
+    class EffectBars : EffectBaseClass
     {
 		// the following members need to have literal names that start with "e" and are removed after string conversions
 

@@ -11,7 +11,7 @@ namespace ZenriVel.PixelEditor.Effects
 	/// Butterfly effect. Each pixel gets a pattern value that is mapped to a hue or to a palette
 	/// blend.
 	/// </summary>
-	class EffectButterfly : JalneVia
+	class EffectButterfly : EffectBaseClass
 	{
 		// the following members need to have literal names that start with "e" and are removed after string conversions
 

@@ -9,7 +9,7 @@ namespace ZenriVel.PixelEditor.Effects
 	/// Colour wash effect. It fills the buffer with palette colour 0, with the brightness
 	/// optionally faded across each axis.
 	/// </summary>
-	class EffectColorWash : JalneVia
+	class EffectColorWash : EffectBaseClass
 	{
 		public enum ColorWashHorizontal { full, left_to_right, center_on, center_off, right_to_left }
 		public enum ColorWashVertical { full, top_to_bottom, center_on, center_off, bottom_to_top }

@@ -9,9 +9,9 @@ namespace ZenriVel.PixelEditor.Effects
 	public class EffectTests
 	{
 		// An effect joined to a buffer the way the editor does it, over ticks 0..10.
-		static JalneVia Start(string name, string parms, EffectBufferClass buffer)
+		static EffectBaseClass Start(string name, string parms, EffectBufferClass buffer)
 		{
-			JalneVia effect = (JalneVia)Activator.CreateInstance(typeof(JalneVia).Assembly.GetType("ZenriVel.PixelEditor.Effects.Effect" + name));
+			EffectBaseClass effect = (EffectBaseClass)Activator.CreateInstance(typeof(EffectBaseClass).Assembly.GetType("ZenriVel.PixelEditor.Effects.Effect" + name));
 			effect.buffer = buffer;
 			effect.String2Parms(parms);
 			effect.ResetState(true);
@@ -29,7 +29,7 @@ namespace ZenriVel.PixelEditor.Effects
 			return buffer;
 		}
 
-		static void Render(JalneVia effect, params long[] ticks)
+		static void Render(EffectBaseClass effect, params long[] ticks)
 		{
 			foreach (long tick in ticks)
 			{
@@ -131,8 +131,8 @@ namespace ZenriVel.PixelEditor.Effects
 		[InlineData("ColorWash", "CHECKBOX_ColorWash_HFade=1 CHECKBOX_ColorWash_VFade=0", "center_on;full")]
 		public void ImportParmsMapsXlights3Keys(string name, string pairs, string expected)
 		{
-			JalneVia effect = Start(name, "", Buffer(4, 4, Color.Red));
-			effect.ImportParms(JalneVia.ImportXlights3, Keys(pairs));
+			EffectBaseClass effect = Start(name, "", Buffer(4, 4, Color.Red));
+			effect.ImportParms(EffectBaseClass.ImportXlights3, Keys(pairs));
 			Assert.Equal(expected, effect.Parms2String());
 		}
 
@@ -153,7 +153,7 @@ namespace ZenriVel.PixelEditor.Effects
 			Assert.Equal(100, buffer.ExpectedTicks);
 
 			// The palette repeat goes from 1 to 2 over the effect, so the bars halve.
-			JalneVia bars = Start("Bars", "down;1,2;False;False;0;0", buffer);
+			EffectBaseClass bars = Start("Bars", "down;1,2;False;False;0;0", buffer);
 			Render(bars, 0);
 			Assert.Equal("RRRRGGGG", Line(buffer, false));
 			Render(bars, 10);
@@ -163,8 +163,8 @@ namespace ZenriVel.PixelEditor.Effects
 		[Fact]
 		public void BarsImportThrowsWithoutDirectionAndOtherFormatsChangeNothing()
 		{
-			JalneVia bars = Start("Bars", "", Buffer(4, 4, Color.Red));
-			Assert.Throws<KeyNotFoundException>(() => bars.ImportParms(JalneVia.ImportXlights3, Keys("SLIDER_Speed=3")));
+			EffectBaseClass bars = Start("Bars", "", Buffer(4, 4, Color.Red));
+			Assert.Throws<KeyNotFoundException>(() => bars.ImportParms(EffectBaseClass.ImportXlights3, Keys("SLIDER_Speed=3")));
 			bars.ImportParms("other", Keys("CHOICE_Bars_Direction=down"));
 			Assert.Equal("up;1,1;False;False;12,12;0,0", bars.Parms2String());
 		}
@@ -172,8 +172,8 @@ namespace ZenriVel.PixelEditor.Effects
 		[Fact]
 		public void ColorWashImportLeavesUncheckedFadesAsTheyWere()
 		{
-			JalneVia wash = Start("ColorWash", "left_to_right;top_to_bottom", Buffer(4, 4, Color.Red));
-			wash.ImportParms(JalneVia.ImportXlights3, Keys("CHECKBOX_ColorWash_HFade=0 CHECKBOX_ColorWash_VFade=1"));
+			EffectBaseClass wash = Start("ColorWash", "left_to_right;top_to_bottom", Buffer(4, 4, Color.Red));
+			wash.ImportParms(EffectBaseClass.ImportXlights3, Keys("CHECKBOX_ColorWash_HFade=0 CHECKBOX_ColorWash_VFade=1"));
 			Assert.Equal("left_to_right;center_on", wash.Parms2String());
 		}
 
@@ -193,7 +193,7 @@ namespace ZenriVel.PixelEditor.Effects
 		public void BarsWithNoColoursOrBeforeTheStartRendersWithoutThrowing(int colors, long tick)
 		{
 			EffectBufferClass buffer = Buffer(8, 8, new[] { Color.Red, Color.Lime }.Take(colors).ToArray());
-			JalneVia bars = Start("Bars", "block_down;1;False;False;50;0", buffer);
+			EffectBaseClass bars = Start("Bars", "block_down;1;False;False;50;0", buffer);
 			buffer.StartEffect(20, 30);
 			Render(bars, tick);
 			Assert.Contains('K', Line(buffer, false));

@@ -6,7 +6,7 @@ namespace ZenriVel.PixelEditor.Effects
 	/// <summary>
 	/// Abstract base of the effects. The caller sets buffer, then calls Render for each frame.
 	/// </summary>
-	public abstract class JalneVia
+	public abstract class EffectBaseClass
 	{
 		/// <summary>
 		/// Names the xLights 3 settings format that ImportParms reads.
