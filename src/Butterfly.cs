@@ -236,7 +236,7 @@ namespace ZenriVel.PixelEditor.Effects
                                 // band 2, so it is left black.
                                 if (chunks <= 1 || (int)(value * chunks) % skip != 0)
                                 {
-                                    if ((int)e_Colors == (int)ButterflyColors.rainbow)
+                                    if (e_Colors == ButterflyColors.rainbow)
                                     {
                                         buffer.SetHue(x, y, value + hueshiftValue);
                                     }
@@ -273,7 +273,7 @@ namespace ZenriVel.PixelEditor.Effects
 								value = Math.Sqrt(p * p + q * q);
                                 if (chunks <= 1 || (int)(value * chunks) % skip != 0)
                                 {
-                                    if ((int)e_Colors == (int)ButterflyColors.rainbow)
+                                    if (e_Colors == ButterflyColors.rainbow)
                                     {
                                         buffer.SetHue(x, y, value + hueshiftValue);
                                     }
@@ -309,7 +309,7 @@ namespace ZenriVel.PixelEditor.Effects
 								value = Math.Sin(p) * Math.Cos(q);
                                 if (chunks <= 1 || (int)(value * chunks) % skip != 0)
                                 {
-                                    if ((int)e_Colors == (int)ButterflyColors.rainbow)
+                                    if (e_Colors == ButterflyColors.rainbow)
                                     {
                                         buffer.SetHue(x, y, value + hueshiftValue);
                                     }
@@ -333,19 +333,19 @@ namespace ZenriVel.PixelEditor.Effects
 					{
 						// The step is based on rows*cols instead of rows+cols, so the phase
 						// changes far more slowly across the buffer than in linear.
-						double Zin = fulltwopi / (rows * cols);
+						double step = fulltwopi / (rows * cols);
 						for (x = 0; x < cols; x++)
 						{
 							for (y = 0; y < rows; y++)
 							{
 								p = x * x;
 								q = y * y;
-								z = Math.Abs((p - q) * Math.Sin(forward_backward_time + ((x + y) * Zin)));
+								z = Math.Abs((p - q) * Math.Sin(forward_backward_time + ((x + y) * step)));
 								int r1 = (int)p + (int)q;
 								value = r1 > 0? z / r1: 0.0;
                                 if (chunks <= 1 || (int)(value * chunks) % skip != 0)
                                 {
-                                    if ((int)e_Colors == (int)ButterflyColors.rainbow)
+                                    if (e_Colors == ButterflyColors.rainbow)
                                     {
                                         buffer.SetHue(x, y, value + hueshiftValue);
                                     }
