@@ -201,7 +201,7 @@ namespace ZenriVel.PixelEditor.Effects
             int speed = e_Speed.GetValue(buffer.TimeRatio);
             // bufferSize * speed is an int product, then divided as a double. Example: height 20
             // at speed 12 adds 2.4 per frame, which is 0.6 pixels after the divide by 4.
-            state += bufferSize * speed / (double)100;
+            state += bufferSize * speed / 100.0;
 			return (long) (state / 4) % blockSize;		// divide speed because it was twice as fast in x-lights
 		}
 

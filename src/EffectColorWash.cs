@@ -112,7 +112,7 @@ namespace ZenriVel.PixelEditor.Effects
                         case ColorWashHorizontal.left_to_right:
 							// Brightness goes from full at x 0 down to 1/cols at the last column,
 							// never reaching zero.
-							newhsv.value = newhsv.value * (1.0 - ((double)x / (double)cols));
+							newhsv.value = newhsv.value * (1.0 - ((double)x / cols));
 							break;
                         case ColorWashHorizontal.center_on:
 							// 1 at the centre and 0 at both edges. Example: cols 5 gives x 0 → 0,
@@ -123,7 +123,7 @@ namespace ZenriVel.PixelEditor.Effects
 							newhsv.value = newhsv.value * (half_cols > 0 ? Math.Abs(half_cols - x) / half_cols : 0.0);
 							break;
                         case ColorWashHorizontal.right_to_left:
-							newhsv.value = newhsv.value * ((double)x / (double)cols);
+							newhsv.value = newhsv.value * ((double)x / cols);
 							break;
 						default:
 							break;
@@ -134,7 +134,7 @@ namespace ZenriVel.PixelEditor.Effects
 					{
                         case ColorWashVertical.top_to_bottom:
 							// Row 0 is black and the last row reaches (rows-1)/rows.
-							newhsv.value = newhsv.value * ((double)y / (double)rows);
+							newhsv.value = newhsv.value * ((double)y / rows);
 							break;
                         case ColorWashVertical.center_on:
 							newhsv.value = newhsv.value * (1.0 - (half_rows > 0 ? Math.Abs(half_rows - y) / half_rows : 0.0));
@@ -143,7 +143,7 @@ namespace ZenriVel.PixelEditor.Effects
 							newhsv.value = newhsv.value * (half_rows > 0 ? Math.Abs(half_rows - y) / half_rows : 0.0);
 							break;
                         case ColorWashVertical.bottom_to_top:
-							newhsv.value = newhsv.value * (1.0 - ((double)y / (double)rows));
+							newhsv.value = newhsv.value * (1.0 - ((double)y / rows));
 							break;
 						default:
 							break;
